@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class EasyRoads3DTerrainID : MonoBehaviour {
+
+	public string terrainid;
+}

@@ -1,0 +1,15 @@
+namespace UnityStandardAssets.Vehicles.Car
+{
+    internal enum CarDriveType
+    {
+        FrontWheelDrive,
+        RearWheelDrive,
+        FourWheelDrive
+    }
+
+    internal enum SpeedType
+    {
+        MPH,
+        KPH
+    }
+}
