@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityStandardAssets.ImageEffects;
 
 public class cameraPostionScript : MonoBehaviour {
 	public GameObject Player;
