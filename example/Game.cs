@@ -263,12 +263,11 @@ public static class Game
 		return g;
 	}
 
-	static BoxCollider Box (GameObject g, float width, float height, float length, bool isTrigger)
+	static void Box (GameObject g, float width, float height, float length, bool isTrigger)
 	{
 		BoxCollider box = g.AddComponent<BoxCollider> ();
 		box.size = new Vector3 (width, height, length);
 		box.isTrigger = isTrigger;
-		return box;
 	}
 
 	static AudioSource Sound (GameObject g, bool playing)

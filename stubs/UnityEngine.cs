@@ -363,9 +363,7 @@ namespace UnityEngine
 		internal static int pending = -1;
 
 		public static void Reset () {
-			foreach (GameObject g in objects.Where (g => g.transform.parent is null).ToList ())
-				Remove (g);
-			objects.Clear (); scenes.Clear (); resources.Clear (); invokes.Clear (); destroys.Clear (); contacts.Clear (); gui.Clear ();
+			RemoveAll (); scenes.Clear (); resources.Clear (); invokes.Clear (); destroys.Clear (); contacts.Clear (); gui.Clear ();
 			Time.time = 0f; Time.timeScale = 1f;
 			Random.random = new System.Random (1);
 			quit = assets = false;
@@ -419,10 +417,11 @@ namespace UnityEngine
 		}
 
 		static void Physics () {
-			foreach (Rigidbody body in objects.Where (g => g.activeInHierarchy).SelectMany (g => g.components.OfType<Rigidbody> ()).ToList ())
+			List<GameObject> active = objects.Where (g => g.activeInHierarchy).ToList ();
+			foreach (Rigidbody body in active.SelectMany (g => g.components.OfType<Rigidbody> ()))
 				if (!body.isKinematic)
 					body.transform.position = body.transform.position + body.velocity * Time.deltaTime;
-			Collider[] all = objects.Where (g => g.activeInHierarchy).SelectMany (g => g.components.OfType<Collider> ()).ToArray ();
+			Collider[] all = active.SelectMany (g => g.components.OfType<Collider> ()).ToArray ();
 			Rigidbody[] bodies = all.Select (c => c.attachedRigidbody).ToArray ();
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)> ();
 			for (int i = 0; i < all.Length; i++)
@@ -455,14 +454,18 @@ namespace UnityEngine
 
 		static void Load (int index) {
 			pending = -1;
-			foreach (GameObject g in objects.Where (g => g.transform.parent is null).ToList ())
-				Remove (g);
+			RemoveAll ();
 			invokes.Clear (); destroys.Clear (); contacts.Clear ();
 			Application.loadedLevel = index;
 			scenes [index].build ();
 			foreach (GameObject g in objects.Where (g => g.transform.parent is null).ToList ())
 				if (g.activeSelf)
 					Activate (g, true);
+		}
+
+		static void RemoveAll () {
+			foreach (GameObject g in objects.Where (g => g.transform.parent is null).ToList ())
+				Remove (g);
 		}
 
 		internal static void Remove (GameObject g) {
