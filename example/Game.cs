@@ -67,7 +67,6 @@ public static class Game
 	{
 		string[] words = line.Trim ().Split (new [] { ' ' }, 2);
 		string argument = words.Length > 1 ? words [1] : null;
-		GameObject player = GameObject.Find ("Player");
 		switch (words [0])
 		{
 		case "":
@@ -97,6 +96,7 @@ public static class Game
 			break;
 		case "drive":
 		case "lane":
+			GameObject player = GameObject.Find ("Player");
 			if (!player)
 			{
 				Console.WriteLine ("no Player in this scene");
