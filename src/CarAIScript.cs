@@ -28,7 +28,7 @@ public class CarAIScript : MonoBehaviour {
 			transform.GetChild(transform.childCount - 2).localEulerAngles = new Vector3(rotataValue, 0f, 0f);
 		    transform.GetChild(transform.childCount - 3).localEulerAngles = new Vector3(rotataValue, 0f, 0f);
 			transform.GetChild(transform.childCount - 4).localEulerAngles = new Vector3(rotataValue, 0f, 0f);
-			rotataValue += 12f;
+			rotataValue += 720f * Time.deltaTime;
 		}
 	}
 }
