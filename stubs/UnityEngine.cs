@@ -363,7 +363,7 @@ namespace UnityEngine
 		internal static int pending = -1;
 
 		public static void Reset () {
-			RemoveAll (); scenes.Clear (); resources.Clear (); invokes.Clear (); destroys.Clear (); contacts.Clear (); gui.Clear ();
+			RemoveAll (); scenes.Clear (); resources.Clear (); gui.Clear ();
 			Time.time = 0f; Time.timeScale = 1f;
 			Random.random = new System.Random (1);
 			quit = assets = false;
@@ -455,7 +455,6 @@ namespace UnityEngine
 		static void Load (int index) {
 			pending = -1;
 			RemoveAll ();
-			invokes.Clear (); destroys.Clear (); contacts.Clear ();
 			Application.loadedLevel = index;
 			scenes [index].build ();
 			foreach (GameObject g in objects.Where (g => g.transform.parent is null).ToList ())
@@ -463,9 +462,11 @@ namespace UnityEngine
 					Activate (g, true);
 		}
 
+		/// <summary>Removes the scene's objects, with their pending invokes, destroys and contacts.</summary>
 		static void RemoveAll () {
 			foreach (GameObject g in objects.Where (g => g.transform.parent is null).ToList ())
 				Remove (g);
+			invokes.Clear (); destroys.Clear (); contacts.Clear ();
 		}
 
 		internal static void Remove (GameObject g) {
