@@ -19,16 +19,16 @@ public int round_count;
     {
         if ("Car_Body" == col.name && col.tag == "Player")
         {
-            GameObject apple2 = Instantiate(Resources.Load("Road" + Start_PlayScene.Category)) as GameObject;
+            GameObject nextRoad = Instantiate(Resources.Load("Road" + Start_PlayScene.Category)) as GameObject;
             round_count++;
-            apple2.transform.position = new Vector3(0, -1.16f, roadPostionZ);
+            nextRoad.transform.position = new Vector3(0, -1.16f, roadPostionZ);
             roadPostionZ += 500;
             if (current != null)
             {
                 Destroy(current);
             }
             current = transform.parent.gameObject;
-            next =apple2;
+            next =nextRoad;
 
             Debug.Log("road created" + round_count);
         }
