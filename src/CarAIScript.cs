@@ -3,7 +3,7 @@ using UnityEngine;
 public class CarAIScript : MonoBehaviour {
 	public GameObject Player;
 	public static float Speed = 25.5f;
-	private float rotataValue;
+	private float wheelAngle;
 	// Use this for initialization
 	void Start () {
 	
@@ -24,11 +24,11 @@ public class CarAIScript : MonoBehaviour {
 			Destroy(this.gameObject);
 		}
 		if(transform.position.z - Player.transform.position.z < 15f && transform.position.z - Player.transform.position.z > -15f){
-			transform.GetChild(transform.childCount - 1).localEulerAngles = new Vector3(rotataValue, 0f, 0f);
-			transform.GetChild(transform.childCount - 2).localEulerAngles = new Vector3(rotataValue, 0f, 0f);
-		    transform.GetChild(transform.childCount - 3).localEulerAngles = new Vector3(rotataValue, 0f, 0f);
-			transform.GetChild(transform.childCount - 4).localEulerAngles = new Vector3(rotataValue, 0f, 0f);
-			rotataValue += 720f * Time.deltaTime;
+			transform.GetChild(transform.childCount - 1).localEulerAngles = new Vector3(wheelAngle, 0f, 0f);
+			transform.GetChild(transform.childCount - 2).localEulerAngles = new Vector3(wheelAngle, 0f, 0f);
+		    transform.GetChild(transform.childCount - 3).localEulerAngles = new Vector3(wheelAngle, 0f, 0f);
+			transform.GetChild(transform.childCount - 4).localEulerAngles = new Vector3(wheelAngle, 0f, 0f);
+			wheelAngle += 720f * Time.deltaTime;
 		}
 	}
 }
