@@ -99,7 +99,7 @@ public class InAppDialog : MonoBehaviour
 	
 	void skuDetailsFail (INABResult result)
 	{
-		log_message = "["+"getSkuDetail] FAIL : "+result.code + " : " + result.message;
+		log_message = "[getSkuDetail] FAIL : " + result.code + " : " + result.message;
 	}
 	
 	void buyProduct (INABPurchase product)
